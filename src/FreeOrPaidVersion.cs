@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FreeOrPaidVersion
+{
+
+    public static bool freeVersion = true;
+
+}
