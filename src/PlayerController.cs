@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UserSettingsContainer;
 
 /// <summary>
 /// Per-frame astronaut controller: joystick thrust, oxygen and fuel drain, hold-to-repair on
@@ -253,7 +252,7 @@ public class PlayerController : MonoBehaviour
         // range.
         DetectDistance(650);
 
-        if (NGameMenu.Instance.State == GameMenuState.Game)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game)
         {
             if (Input.GetKeyDown(KeyCode.F))
             {
