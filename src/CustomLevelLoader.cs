@@ -11,7 +11,6 @@ public class CustomLevelLoader : MonoBehaviour
     static string nextLevel;
 
     bool bannerChecked;
-    bool loading;
 
     void Awake()
     {
@@ -26,12 +25,6 @@ public class CustomLevelLoader : MonoBehaviour
 
     public void Load()
     {
-        if (loading)
-        {
-            return;
-        }
-        loading = true;
-
         // Nothing asked (the first start): the menu
         string level = string.IsNullOrEmpty(nextLevel) ? "menu" : nextLevel;
         nextLevel = null;
@@ -48,7 +41,7 @@ public class CustomLevelLoader : MonoBehaviour
 
         // A showing banner calls Load itself once the ad is over or removed
         BannerController banner = BannerController.Instance;
-        if (!banner || !banner.bannerPanel || !banner.bannerPanel.activeInHierarchy)
+        if (!banner || !banner.bannerPanel.activeInHierarchy)
         {
             Load();
         }

@@ -7,7 +7,6 @@ public abstract class DDDStoreBase
 {
     public bool isPurchasing;
 
-    DDDItemBase pendingItem;
     Action<DDDItemBase> onDone;
     Action<DDDItemBase> onFail;
 
@@ -15,7 +14,6 @@ public abstract class DDDStoreBase
 
     public virtual void Buy(DDDItemBase item, Action<DDDItemBase> onDone, Action<DDDItemBase> onFail)
     {
-        pendingItem = item;
         this.onDone = onDone;
         this.onFail = onFail;
     }
@@ -36,32 +34,22 @@ public abstract class DDDStoreBase
     {
         item.bought = true;
         // A restored item has no pending Buy, so no callback
-        Action<DDDItemBase> done = TakeCallback(item, onDone);
-        if (done != null)
-        {
-            done(item);
-        }
+        Answer(onDone, item);
     }
 
     protected void PurchaseFailed(DDDItemBase item)
     {
-        Action<DDDItemBase> fail = TakeCallback(item, onFail);
-        if (fail != null)
-        {
-            fail(item);
-        }
+        Answer(onFail, item);
     }
 
-    // The callback of the pending Buy when it is for this item; the pending Buy is then over
-    Action<DDDItemBase> TakeCallback(DDDItemBase item, Action<DDDItemBase> callback)
+    // Each Buy is answered once
+    void Answer(Action<DDDItemBase> callback, DDDItemBase item)
     {
-        if (item == null || item != pendingItem)
-        {
-            return null;
-        }
-        pendingItem = null;
         onDone = null;
         onFail = null;
-        return callback;
+        if (callback != null)
+        {
+            callback(item);
+        }
     }
 }

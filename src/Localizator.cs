@@ -13,24 +13,15 @@ public static class Localizator
     public static void ForceInit()
     {
         strings.Clear();
-        TextAsset file = Resources.Load<TextAsset>("Localization");
-        if (file)
+        foreach (string raw in Resources.Load<TextAsset>("Localization").text.Split('\n'))
         {
-            foreach (string raw in file.text.Split('\n'))
+            string line = raw.Trim();
+            int split = line.IndexOf('=');
+            if (line.StartsWith('#') || split <= 0)
             {
-                string line = raw.Trim();
-                int split = line.IndexOf('=');
-                if (line.Length == 0 || line.StartsWith('#') || split <= 0)
-                {
-                    continue;
-                }
-                strings[line.Substring(0, split).Trim()] = line.Substring(split + 1).Trim();
+                continue;
             }
-        }
-        else
-        {
-            // Keys then show as they are
-            Debug.LogError("[Localizator]: Resources/Localization not found");
+            strings[line.Substring(0, split).Trim()] = line.Substring(split + 1).Trim();
         }
         isInited = true;
     }
@@ -38,7 +29,7 @@ public static class Localizator
     public static string GetString(string key)
     {
         string value;
-        if (key != null && strings.TryGetValue(key, out value))
+        if (strings.TryGetValue(key, out value))
         {
             return value;
         }

@@ -29,12 +29,6 @@ public class NGameMenu : MonoBehaviour
         SetState(NGameMenuState.Game);
     }
 
-    void OnDestroy()
-    {
-        // Leaving a paused game must not freeze the next scene
-        Time.timeScale = 1f;
-    }
-
     public void OnPauseButton_Click()
     {
         SetState(NGameMenuState.Pause);

@@ -197,8 +197,10 @@ namespace UnityEngine.Purchasing
             return paid.Contains(productId);
         }
 
+        // A new store session starts unpaid.
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            paid.Clear();
             if (builder.definitions.Count == 0)
             {
                 listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
