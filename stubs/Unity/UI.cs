@@ -29,7 +29,7 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
 
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
