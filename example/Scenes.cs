@@ -310,7 +310,9 @@ public static class Scenes
         hud.SprtStamina = Add<UISprite>("SprtStamina", hud.transform);
         hud.SprtStamina.gameObject.AddComponent<TweenColor>().to = Color.red;
         hud.SprtTimer = Add<UISprite>("SprtTimer", hud.transform);
-        hud.SprtTimer.gameObject.AddComponent<TweenColor>().to = Color.red;
+        TweenColor timerColor = hud.SprtTimer.gameObject.AddComponent<TweenColor>();
+        timerColor.to = Color.red;
+        timerColor.enabled = false;
         hud.ListSprtMissions = new List<GameObject>();
         hud.ListSprtGoals = new List<GameObject>();
         for (int i = 0; i < 12; i++)
@@ -345,6 +347,7 @@ public static class Scenes
         music.gameObject.AddComponent<AudioFader>().To = 1;
         AudioSource ambient = Add<AudioSource>("Ambient", station);
         ambient.clip = Clip("Hum", 5);
+        ambient.playOnAwake = false;
         CustomAudioSource custom = ambient.gameObject.AddComponent<CustomAudioSource>();
         custom.AutoPlay = true;
         custom.CustomLoop = true;

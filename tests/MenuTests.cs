@@ -331,6 +331,21 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void UnpaidBannerBuyResumesCountdownThenAd()
+    {
+        StartMenu(banner: true);
+        Wait(1.5f);
+        Get<BannerController>("BannerController").BuyINAPPItemsCombo2();
+        Assert.Contains("declined", Output);
+        string before = BannerText;
+        Wait(1.3f);
+        Assert.NotEqual(before, BannerText);
+        Wait(12f);
+        Assert.Equal("menu", Scene);
+        Assert.False(AMEvents.Ad.Banner.IsAdDisabled());
+    }
+
+    [Fact]
     public void OfflineBannerBuyPausesCountdownUntilClosed()
     {
         StartMenu(banner: true);

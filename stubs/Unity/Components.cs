@@ -56,6 +56,7 @@ public class AudioSource : Behaviour
 
     public AudioClip clip;
     public float volume = 1f;
+    public bool playOnAwake = true;
 
     public bool isPlaying => playing && Engine.unscaledTime < endsAt;
 
@@ -77,6 +78,7 @@ public class AudioSource : Behaviour
         return true;
     }
 
+    internal override void Enabled() { if (playOnAwake) Play(); }
     internal override void Disabled() { playing = false; }
 }
 

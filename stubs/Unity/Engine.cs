@@ -191,6 +191,7 @@ public static class Engine
         if (c is Behaviour b && b.enabled && !b.live && !b.destroyed && b.gameObject.activeInHierarchy)
         {
             b.live = true;
+            b.Enabled();
             Send(b, "OnEnable");
         }
     }

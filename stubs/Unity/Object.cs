@@ -186,7 +186,8 @@ public class Component : Object
     public Component GetComponent(Type type) => owner.GetComponent(type);
     public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 
-    // The engine's own components react here to being disabled, deactivated or destroyed.
+    // The engine's own components react here to being enabled, or disabled, deactivated or destroyed.
+    internal virtual void Enabled() { }
     internal virtual void Disabled() { }
 }
 
