@@ -312,6 +312,7 @@ public static class Scenes
         hud.SprtTimer = Add<UISprite>("SprtTimer", hud.transform);
         TweenColor timerColor = hud.SprtTimer.gameObject.AddComponent<TweenColor>();
         timerColor.to = Color.red;
+        timerColor.style = UITweener.Style.PingPong;
         timerColor.enabled = false;
         hud.ListSprtMissions = new List<GameObject>();
         hud.ListSprtGoals = new List<GameObject>();
