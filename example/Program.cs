@@ -15,6 +15,7 @@ public static class Program
 
     public static void Main()
     {
+        Screen.SetResolution(1080, 1920, false);
         Scenes.Register();
         SceneManager.LoadScene("loading");
         Engine.Frame();
