@@ -32,6 +32,10 @@ public static class Program
             {
                 Run(words);
             }
+            catch (InvalidOperationException)
+            {
+                Console.WriteLine("error: no such object, type or method");
+            }
             catch (Exception e)
             {
                 Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
@@ -67,7 +71,7 @@ public static class Program
     }
 
     // TARGET.Method: TARGET is an object's name, a component's type (its first active instance) or a
-    // static class.
+    // static class of the game's.
     static void Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
@@ -79,15 +83,16 @@ public static class Program
         {
             instance = Components(go).FirstOrDefault(c => c.GetType().GetMethods(Members).Any(m => m.Name == method));
         }
-        Type type = instance != null ? instance.GetType() : AppDomain.CurrentDomain.GetAssemblies()
-            .SelectMany(x => x.GetTypes()).First(t => t.FullName == target || t.Name == target);
+        Type type = instance != null ? instance.GetType() : typeof(PlayerController).Assembly.GetTypes()
+            .First(t => t.FullName == target || t.Name == target);
         if (instance == null && typeof(Component).IsAssignableFrom(type))
         {
             instance = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault();
         }
-        MethodInfo info = type.GetMethods(Members).First(m => m.Name == method && m.GetParameters().Length == args.Length);
-        object[] values = info.GetParameters().Select((p, i) => p.ParameterType.IsEnum
-            ? Enum.Parse(p.ParameterType, args[i], true)
+        MethodInfo info = type.GetMethods(Members).First(m => m.Name == method && args.Length <= m.GetParameters().Length
+            && args.Length >= m.GetParameters().Count(p => !p.IsOptional));
+        object[] values = info.GetParameters().Select((p, i) => i >= args.Length ? p.DefaultValue
+            : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i], true)
             : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         object result = info.Invoke(info.IsStatic ? null : instance, values);
         if (info.ReturnType != typeof(void))

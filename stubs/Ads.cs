@@ -1,13 +1,12 @@
 // Replacement for the ad SDK (AMEvents, AMConfigsParser): a plain stand-in that shows no real ads.
 using System;
-using UnityEngine;
 
 namespace AMEvents
 {
     public static class Ad
     {
-        const string DisabledKey = "ads_disabled";
-
+        // Kept for this run only: ads go away through a paid purchase, never through a saved setting.
+        static bool adsDisabled;
         static bool crossEnabled;
 
         // Raised when the player taps the banner's cross; no banner is drawn here, so nothing taps it.
@@ -40,14 +39,13 @@ namespace AMEvents
         {
             public static void DisableAd()
             {
-                PlayerPrefs.SetInt(DisabledKey, 1);
-                PlayerPrefs.Save();
+                adsDisabled = true;
                 Console.WriteLine("[ad] ads disabled");
             }
 
             public static bool IsAdDisabled()
             {
-                return PlayerPrefs.GetInt(DisabledKey, 0) == 1;
+                return adsDisabled;
             }
         }
     }

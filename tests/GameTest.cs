@@ -1,4 +1,4 @@
-// Test base: each test starts as a fresh run of the program (emptied engine, PlayerPrefs and game statics),
+// Test base: each test starts as a fresh run of the program (emptied engine, PlayerPrefs, game and ad statics),
 // plays through the start's scenes, and fails on any exception a script threw inside a frame.
 using System;
 using System.Collections;
@@ -14,8 +14,9 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-    // The game's static fields as they were before the first test ran.
+    // The static fields of the game and of the ad SDK as they were before the first test ran.
     static readonly Dictionary<FieldInfo, object> Statics = typeof(PlayerController).Assembly.GetTypes()
+        .Concat(new[] { typeof(AMEvents.Ad) })
         .Where(t => !t.ContainsGenericParameters)
         .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
         .Where(f => !f.IsLiteral && !f.IsInitOnly)
