@@ -1,6 +1,5 @@
 // The host's part: the three scenes that the scripts name, built in code the way their inspectors wire
 // them. Missing art is a blank placeholder named after the field it fills.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -56,8 +55,7 @@ public static class Scenes
             }
             else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
             {
-                GameObject go = Child(f.Name, c.transform);
-                f.SetValue(c, typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(f.FieldType).Invoke(go, null));
+                f.SetValue(c, Child(f.Name, c.transform).AddComponent(f.FieldType));
             }
         }
     }
