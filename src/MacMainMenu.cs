@@ -34,9 +34,10 @@ public class MacMainMenu : MonoBehaviour
         MacMenuState = enMenuState.normal;
     }
 
+    // A tap on the open difficulty panel plays at the chosen difficulty
     public void OnPlayTap()
     {
-        if (HasDifficulty)
+        if (HasDifficulty && state != enMenuState.difficulty)
         {
             MacMenuState = enMenuState.difficulty;
         }

@@ -110,6 +110,15 @@ public class MenuTests : GameTest
         Wait(0.1f);
         Assert.Equal(asks, Active("DifficultyPanel"));
         Assert.Equal(asks ? "menu" : "game", Scene);
+        if (asks)
+        {
+            // Play on the open panel starts the game at the chosen difficulty
+            Menu.ClickEasy();
+            Get<MacMainMenu>("MacMainMenu").OnPlayTap();
+            Wait(0.1f);
+            Assert.Equal("game", Scene);
+            Assert.Equal("555", Label("LblTimer"));
+        }
     }
 
     [Theory]
