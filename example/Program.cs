@@ -41,6 +41,8 @@ public static class Program
                 Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
             }
         }
+        // Unity writes PlayerPrefs when the application quits
+        PlayerPrefs.Save();
     }
 
     static float Number(string s)
@@ -155,7 +157,8 @@ public static class Program
         {
             return "[" + list.Count + "]";
         }
-        return v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture);
+        return v == null ? "null" : v is UIWidget.AnchorPoint anchor ? anchor.absolute.ToString()
+            : Convert.ToString(v, CultureInfo.InvariantCulture);
     }
 
     static void Inspect(string name)
@@ -166,7 +169,8 @@ public static class Program
         foreach (Component c in Components(go))
         {
             Console.WriteLine("  " + c.GetType().Name);
-            for (Type t = c.GetType(); t.Assembly != typeof(GameObject).Assembly || t.Namespace != "UnityEngine"; t = t.BaseType)
+            // The engine's members too, but for the pose above
+            for (Type t = c.GetType(); t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {

@@ -193,6 +193,7 @@ public static class Scenes
         BannerSetup setup = Add<BannerSetup>("BannerSetup", ui);
         setup.uiRoot = ui.GetComponent<UIRoot>();
         Fill(setup);
+        setup.SetBanner();
 
         AnimateTrick trick = Child("Trick", ui).AddComponent<UITexture>().gameObject.AddComponent<AnimateTrick>();
         trick.timer = 0.5f;
@@ -319,6 +320,11 @@ public static class Scenes
             hud.ListSprtMissions.Add(Child("Mission" + i, hud.transform, false));
             hud.ListSprtGoals.Add(Child("Goal" + i, hud.transform, false));
         }
+        // The prompts show only while a target is in range, the control hints only on the desktop
+        hud.SprtUSE_iOS = Child("SprtUSE_iOS", hud.transform, false);
+        hud.SprtUSE_MAC = Child("SprtUSE_MAC", hud.transform, false);
+        hud.WidgetSlider = Child("WidgetSlider", hud.transform, false);
+        hud.WidgetControl = Child("WidgetControl", hud.transform, false);
         hud._MyCamera = main;
         hud.ApplyControlPanel = Clip("ApplyControlPanel");
         hud.UseRepear = Clip("UseRepear");

@@ -263,6 +263,7 @@ public class GameplayTests : GameTest
         Assert.Equal("0", Label("LblScore"));
         Assert.Equal("0/1", Label("ComplSubtasks"));
         Assert.True(Active("WidgetSlider") && Active("SprtUSE_iOS"));
+        Assert.False(Active("SprtUSE_MAC") || Active("WidgetControl"));
         Assert.True(Active("WidgetMission") && Active("Mission0") && Active("Goal0"));
         Stick(270, 0, 0.1f, 0.1f);
         Assert.False(Active("WidgetMission") || Active("Mission0"));

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -119,6 +120,20 @@ public class MenuTests : GameTest
             Assert.Equal("game", Scene);
             Assert.Equal("555", Label("LblTimer"));
         }
+    }
+
+    [Fact]
+    public void NewGameWipeIsSavedWhenTheStartEnds()
+    {
+        PlayerPrefs.SetInt(PlayerPrefsController.KeyPrefsMissions, 1);
+        PlayerPrefs.SetInt(PlayerPrefsController.KeyPrefsScore, 15);
+        PlayerPrefs.Save();
+        BannerController.SHOWN = true;
+        Console.SetIn(new StringReader("wait 0.1\ncall MovementMenu.StartNewGame\ncall MovementMenu.ClickHard\n"));
+        Program.Main();
+        string saved = File.ReadAllText("PlayerPrefs.txt");
+        Assert.DoesNotContain("\t" + PlayerPrefsController.KeyPrefsMissions + "\t", saved);
+        Assert.DoesNotContain("\t" + PlayerPrefsController.KeyPrefsScore + "\t", saved);
     }
 
     [Theory]
@@ -396,6 +411,8 @@ public class MenuTests : GameTest
     {
         StartMenu();
         BannerSetup setup = Get<BannerSetup>("BannerSetup");
+        // The menu opens with the build's banner flag (on)
+        Assert.Equal(89, setup.menuWidget.bottomAnchor.absolute);
         setup.SetBanner(banner);
         Assert.Equal(banner, Active("bannerWidget"));
         Assert.Equal(new[] { size, size, size }, new[] { setup.menuWidget.bottomAnchor.absolute, setup.userWidget.bottomAnchor.absolute, setup.bannerWidget.topAnchor.absolute });
