@@ -53,16 +53,17 @@ public class GameplayTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, 0.5f, false)]
-    [InlineData(8, 1f, true)]
-    public void StickDrainsOxygenIndoorsFuelOutdoorsByDeflection(int mission, float deflection, bool fuel)
+    [InlineData(0, 0f, 0.5f, false)]
+    [InlineData(8, 1f, 0f, true)]
+    public void StickDrainsOxygenIndoorsFuelOutdoorsByDeflection(int mission, float x, float y, bool fuel)
     {
         Save(mission);
         StartGame();
-        Stick(270, 0, deflection, 1);
+        Stick(270, x, y, 1);
         Assert.Equal(fuel, Active("WidgetFuell"));
         Assert.Equal(!fuel, Active("WidgetStamina"));
-        float drained = 34 - 0.3f * deflection;
+        // A level drag drains by its sideways deflection
+        float drained = 34 - 0.3f * (x + y);
         Assert.Equal(fuel ? 34 : drained, PlayerController.StaminaPlayer, 0.02f);
         Assert.Equal(fuel ? drained : 34, PlayerController.FuellPlayer, 0.02f);
         Assert.Equal(drained / 100, Get<UISprite>(fuel ? "SliderFuell" : "SliderStamina").fillAmount, 0.001f);

@@ -25,9 +25,9 @@ public class Camera : Behaviour
     // Orthographic, rotation ignored: screen centre is the camera's position.
     public Vector3 ScreenToWorldPoint(Vector3 p)
     {
-        float k = orthographicSize / (Screen.height / 2f);
+        float k = (Screen.height / 2f) / orthographicSize;
         Vector3 c = transform.position;
-        return new Vector3(c.x + (p.x - Screen.width / 2f) * k, c.y + (p.y - Screen.height / 2f) * k, c.z + p.z);
+        return new Vector3(c.x + (p.x - Screen.width / 2f) / k, c.y + (p.y - Screen.height / 2f) / k, c.z + p.z);
     }
 
     public Vector3 WorldToScreenPoint(Vector3 p)
