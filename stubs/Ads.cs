@@ -7,7 +7,6 @@ namespace AMEvents
     {
         // Kept for this run only: ads go away through a paid purchase, never through a saved setting.
         static bool adsDisabled;
-        static bool crossEnabled;
 
         // Raised when the player taps the banner's cross; no banner is drawn here, so nothing taps it.
 #pragma warning disable 0067
@@ -16,7 +15,6 @@ namespace AMEvents
 
         public static void EnableCross(bool enable)
         {
-            crossEnabled = enable;
             Console.WriteLine("[ad] cross " + (enable ? "enabled" : "disabled"));
         }
 

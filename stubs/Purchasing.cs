@@ -215,6 +215,9 @@ namespace UnityEngine.Purchasing
     // The controller, the extensions and the configuration in one object.
     class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions, IGooglePlayConfiguration
     {
+        // A store answers after its purchase dialog: this many seconds of game time after the call.
+        const float DialogSeconds = 2f;
+
         IStoreListener listener;
 
         public ProductCollection products { get; private set; }
@@ -227,10 +230,19 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
+            GameObject dialog = new GameObject("PurchaseDialog");
+            Object.DontDestroyOnLoad(dialog);
+            dialog.AddComponent<PurchaseDialog>().StartCoroutine(Answer(product, dialog));
+        }
+
+        IEnumerator Answer(Product product, GameObject dialog)
+        {
+            yield return new WaitForSeconds(DialogSeconds);
+            Object.Destroy(dialog);
             if (UnityPurchasing.IsPaid(product.definition.id))
             {
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
-                return;
+                yield break;
             }
             Console.WriteLine("[billing] purchase of " + product.definition.id + " declined: no payment in this build");
             listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
@@ -255,5 +267,10 @@ namespace UnityEngine.Purchasing
         public void SetPublicKey(string key)
         {
         }
+    }
+
+    // The store's purchase dialog while it is open.
+    class PurchaseDialog : MonoBehaviour
+    {
     }
 }

@@ -51,6 +51,12 @@ public class MenuTests : GameTest
         return Get<SelectPac>("SelectPac");
     }
 
+    // The store answers after its purchase dialog.
+    static void AwaitStore()
+    {
+        Wait(2.1f);
+    }
+
     static void Play()
     {
         CustomLevelLoader.LoadLevel("game");
@@ -248,6 +254,7 @@ public class MenuTests : GameTest
         StartMenu();
         UnityPurchasing.MarkPaid(Scenes.RemoveAdsId);
         Get<BuyRemoveAds>("RemoveAdsButton").BuyINAPPItemsCombo2();
+        AwaitStore();
         Assert.True(AMEvents.Ad.Banner.IsAdDisabled());
         Assert.False(Active("RemoveAdsButton"));
         AMEvents.Ad.Interstitial.Show();
@@ -261,6 +268,7 @@ public class MenuTests : GameTest
     {
         StartMenu();
         Click(UnityEngine.Object.FindObjectsOfType(type)[0], method);
+        AwaitStore();
         Assert.Contains("declined", Output);
         Assert.Equal(1, Ads);
         Assert.False(AMEvents.Ad.Banner.IsAdDisabled());
@@ -348,24 +356,26 @@ public class MenuTests : GameTest
         Wait(1.5f);
         UnityPurchasing.MarkPaid(Scenes.RemoveAdsId);
         Get<BannerController>("BannerController").BuyINAPPItemsCombo2();
-        Wait(0.1f);
+        AwaitStore();
         Assert.Equal("menu", Scene);
         Assert.Equal(0, Ads);
         Assert.True(AMEvents.Ad.Banner.IsAdDisabled());
     }
 
     [Fact]
-    public void UnpaidBannerBuyResumesCountdownThenAd()
+    public void UnpaidBannerBuyResumesOneCountdownThenAd()
     {
         StartMenu(banner: true);
         Wait(1.5f);
         Get<BannerController>("BannerController").BuyINAPPItemsCombo2();
+        AwaitStore();
         Assert.Contains("declined", Output);
-        string before = BannerText;
+        Assert.Contains(" 8 s", BannerText);
         Wait(1.3f);
-        Assert.NotEqual(before, BannerText);
+        Assert.Contains(" 7 s", BannerText);
         Wait(12f);
         Assert.Equal("menu", Scene);
+        Assert.Equal(1, Ads);
         Assert.False(AMEvents.Ad.Banner.IsAdDisabled());
     }
 
