@@ -32,6 +32,7 @@ public class CustomAudioSource : MonoBehaviour
         {
             preferredVolume = source.volume;
             Subscribe();
+            HandleSoundVolumeChanged();
             if (AutoPlay)
             {
                 if (DelayedStart > 0)
@@ -160,6 +161,7 @@ public class CustomAudioSource : MonoBehaviour
     public void Stop()
     {
         CancelInvoke("Play");
+        CancelInvoke("Play_Internal");
         if (!source)
         {
             source = GetComponent<AudioSource>();
@@ -173,14 +175,15 @@ public class CustomAudioSource : MonoBehaviour
 
     public void Pause()
     {
-        // Cancels the pending loop; needToContinue records whether sound was playing, so Resume
-        // restarts only in that case.
+        // Cancels the pending loop; needToContinue records whether sound was playing or a loop
+        // pending, so Resume restarts only in that case.
+        bool loopPending = IsInvoking("Play");
         CancelInvoke("Play");
         if (!source)
         {
             source = GetComponent<AudioSource>();
         }
-        if (source.isPlaying)
+        if (source.isPlaying || loopPending)
         {
             needToContinue = true;
         }

@@ -149,15 +149,15 @@ public class GUIControl : MonoBehaviour
 	private void ShowScore()
 	{
 		// The pulse starts only when the shown score differs from the current one, i.e. on the
-		// frame it changes.
+		// frame it changes, and is switched off 2.5 s later.
 		if(LblScore.text != PlayerController.ScorePlayer.ToString())
+		{
 			SprtScore.GetComponent<TweenScale>().enabled = true;
+			CancelInvoke("AnimatScoreOff");
+			Invoke("AnimatScoreOff", 2.5f);
+		}
 
 		LblScore.text = PlayerController.ScorePlayer.ToString();
-
-		// Scheduled every frame, so the pulse is switched off 2.5 s after the last ShowScore call;
-		// while frames keep coming it is re-armed each time.
-		Invoke("AnimatScoreOff", 2.5f);
 
 	}
 
@@ -261,9 +261,7 @@ public class GUIControl : MonoBehaviour
 			{
 				if(i == Missions.NumberMission)
 				{
-					// The loop stops one short of the array length, so the last slot is never
-					// highlighted.
-					for(int j = 0; j < Missions.DataForMission[i].ObjectsMission.Length - 1; j ++)
+					for(int j = 0; j < Missions.DataForMission[i].ObjectsMission.Length; j ++)
 					{
 						if(Missions.DataForMission[i].ObjectsMission[j] != null)
 						{
@@ -309,7 +307,7 @@ public class GUIControl : MonoBehaviour
 		}
 		else
 		{
-			if(PlayerController.OnTargetObjectMission == true)
+			if(WidgetSlider.activeSelf)
 			{
 				WidgetSlider.SetActive(false);
 				
@@ -322,7 +320,7 @@ public class GUIControl : MonoBehaviour
 
 			for(int i = 0; i < Missions.DataForMission.Length; i ++)
 			{
-				for(int j = 0; j < Missions.DataForMission[i].ObjectsMission.Length - 1; j ++)
+				for(int j = 0; j < Missions.DataForMission[i].ObjectsMission.Length; j ++)
 				{
 					if(Missions.DataForMission[i].ObjectsMission[j] != null)
 					{

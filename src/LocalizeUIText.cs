@@ -10,6 +10,9 @@ public class LocalizeUIText : MonoBehaviour
         if (!text)
         {
             text = GetComponent<Text>();
+        }
+        if (text)
+        {
             // Hidden until localized, so the untranslated text is never shown.
             text.enabled = false;
         }
@@ -21,7 +24,7 @@ public class LocalizeUIText : MonoBehaviour
 
     void Start()
     {
-        if (Localizator.isInited)
+        if (text && Localizator.isInited)
         {
             MakeLocalized();
         }
@@ -37,7 +40,7 @@ public class LocalizeUIText : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (text)
+        if (text && !text.enabled)
         {
             MakeLocalized();
         }

@@ -118,10 +118,9 @@ public class Missions : MonoBehaviour
 		{
 			TimeMission = GetEditingTime(TimeMission);			// определяем количество секунд
 
-			if(InterectiveObjects.OpenDoorShattle == true)
+			if(InterectiveObjects.OpenDoorShattle == true && !IsInvoking("DetectStatusGame"))
 			{
-				// Called every frame while the shuttle door is open, so the win callback is
-				// scheduled repeatedly, each firing 4.5 s after its call.
+				// Scheduled once when the shuttle door opens, firing 4.5 s later.
 				Invoke("DetectStatusGame", 4.5f);
 			}
 
@@ -149,12 +148,13 @@ public class Missions : MonoBehaviour
 		{
 			StartTimeMission = PlayerPrefsController.LoadIntValue(PlayerPrefsController.KeyPrefsTimer);
 			DifficultyMission = PlayerPrefsController.LoadFloatValue(PlayerPrefsController.KeyPrefsDifficulty);
+			// The saved time is already scaled by its difficulty.
+			StartTimeMission /= DifficultyMission;
 		}
 		else
 			StartTimeMission = START_TIMER;
 		
-		// The difficulty factor applies only here; SetBeginingTime restores the unscaled
-		// StartTimeMission.
+		// SetBeginingTime restores this scaled time.
 		TimeMission = StartTimeMission * DifficultyMission;
 
 
@@ -243,7 +243,7 @@ public class Missions : MonoBehaviour
 	#region PUBLIC_FUNCTION
 	public static void SetBeginingTime()
 	{
-		TimeMission = StartTimeMission;
+		TimeMission = StartTimeMission * DifficultyMission;
 	}
 
 	public static float GetBeginTime()

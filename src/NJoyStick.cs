@@ -132,11 +132,10 @@ public class NJoystick : MonoBehaviour
                 fakeHorizontal = fakeStick.x * -round;
                 fakeVertical = fakeStick.y * -round;
 
-                if (positionVector.sqrMagnitude > DragRadius)
+                if (positionVector.magnitude > DragRadius / 0.4f)
                 {
                     positionVector.Normalize();
-                    // The clamp places the stick DragRadius/0.4 = 0.5 units from the base, while
-                    // the check above compares a squared distance with 0.2.
+                    // The clamp places the stick DragRadius/0.4 = 0.5 units from the base.
                     stick.transform.position = firstTapPoint.position - positionVector * DragRadius / 0.4f;
 
                 }
@@ -178,8 +177,7 @@ public class NJoystick : MonoBehaviour
                 valueVert = 0;
 
 
-                // With HideOnRelease the widgets are hidden, but firstTapPoint is left set, so the
-                // drag branch keeps running on later presses even outside the zone.
+                // With HideOnRelease the widgets are hidden; either way the drag ends here.
                 if (HideOnRelease)
                 {
                     if (!Hide)
@@ -187,6 +185,7 @@ public class NJoystick : MonoBehaviour
                         Joystick.enabled = false;
                         stick.enabled = false;
                     }
+                    firstTapPoint = null;
                 }
                 else
                 if (firstTapPoint != null)

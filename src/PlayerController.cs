@@ -248,8 +248,7 @@ public class PlayerController : MonoBehaviour
 
         DetectTargetObject(_HitCamera);
 
-        // Moving 650 units or more from Loca loses the level; this fires every frame while out of
-        // range.
+        // Moving 650 units or more from Loca loses the level, once, while the game runs.
         DetectDistance(650);
 
         if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game)
@@ -278,7 +277,7 @@ public class PlayerController : MonoBehaviour
                 if (UserSettings.SoundEnabled)
                     _PlayerSound.enabled = true;
                 else
-                    StationSound.enabled = false;
+                    _PlayerSound.enabled = false;
             }
 
         }
@@ -584,12 +583,13 @@ public class PlayerController : MonoBehaviour
 
     private void DetectTargetObject(RaycastHit hit_)
     {
+        // A target counts only while it is in range and under the ray this frame.
+        OnTargetObjectMission = false;
         if (hit_.transform != null)
         {
             if (HasFindObjectMission == true)
             {
-                // Stops at the first name match; a miss clears OnTargetObjectMission only while
-                // looping, and a hit on nothing keeps the previous state.
+                // Stops at the first name match.
                 for (int i = 0; i < Missions.DataForMission[Missions.NumberMission].CountCompleteSubtasks; i++)
                 {
                     if (hit_.transform.name == Missions.DataForMission[Missions.NumberMission].ObjectsMission[i].name)
@@ -670,7 +670,7 @@ public class PlayerController : MonoBehaviour
 
     private void DetectDistance(int distance_)
     {
-        if (Vector3.Distance(transform.position, Loca.transform.position) >= distance_)
+        if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game && Vector3.Distance(transform.position, Loca.transform.position) >= distance_)
         {
             SoundPlayer.Instance.Play(_Lose);
             NGameMenu.Instance.OnLost();

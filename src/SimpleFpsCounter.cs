@@ -24,7 +24,8 @@ public class SimpleFpsCounter : MonoBehaviour
     {
         // Converted once here, so a later resolution change keeps the old pixel rectangle.
         infoRect = ConvertRect(InfoRect);
-        style.fontSize = 32;
+        style.fontSize = (int)FontSize;
+        style.normal.textColor = FontColor;
         style.fontStyle = FontStyle.Bold;
     }
 

@@ -107,6 +107,9 @@ public class GameplayTests : GameTest
         Assert.Equal(34, PlayerPrefs.GetFloat(PlayerPrefsController.KeyPrefsStamina));
         Assert.Equal(34, PlayerPrefs.GetFloat(PlayerPrefsController.KeyPrefsFuell));
         Assert.Equal(0.5f, PlayerPrefs.GetFloat(PlayerPrefsController.KeyPrefsPosPlayerZ));
+        // The score pulses after it changes
+        Wait(0.5f);
+        Assert.True(Get<TweenScale>("SprtScore").enabled);
     }
 
     [Fact]
@@ -118,6 +121,24 @@ public class GameplayTests : GameTest
         HoldUse(1.5f);
         Assert.Equal(0, Missions.NumberMission);
         Assert.False(PlayerPrefs.HasKey(PlayerPrefsController.KeyPrefsScore));
+    }
+
+    [Theory]
+    [InlineData(0, -20)]
+    [InlineData(90, 0.5f)]
+    public void RepairStopsWhenTargetLeftOutOfRangeOrSight(float yaw, float z)
+    {
+        StartGame();
+        Player.position = new Vector3(0, 0, 0.5f);
+        PlayerController player = Player.GetComponent<PlayerController>();
+        player.ClickMobilePress();
+        Wait(1);
+        Player.position = new Vector3(0, 0, z);
+        Player.rotation = Quaternion.Euler(0, yaw, 0);
+        Wait(1.5f);
+        player.ClickMobileRelease();
+        Engine.Frame();
+        Assert.Equal(0, Missions.NumberMission);
     }
 
     [Fact]
@@ -198,8 +219,8 @@ public class GameplayTests : GameTest
         Player.position = new Vector3(0, 0, z);
         Stick(270, 0, 1, 0.1f);
         Assert.Equal(lost ? NGameMenu.NGameMenuState.Loss : NGameMenu.NGameMenuState.Game, State);
-        Assert.Equal(lost, Output.Contains("[audio] Lose"));
-        Assert.Equal(lost, Output.Contains("[analytics] Level_lose"));
+        Assert.Equal(lost ? 2 : 1, Output.Split("[audio] Lose").Length);
+        Assert.Equal(lost ? 2 : 1, Output.Split("[analytics] Level_lose").Length);
     }
 
     [Fact]
@@ -222,7 +243,8 @@ public class GameplayTests : GameTest
         Wait(0.4f);
         Assert.Equal(NGameMenu.NGameMenuState.Win, State);
         Assert.True(Active("WinPanel"));
-        Assert.Contains("[audio] Won", Output);
+        Wait(5);
+        Assert.Equal(2, Output.Split("[audio] Won").Length);
     }
 
     [Fact]
@@ -239,7 +261,7 @@ public class GameplayTests : GameTest
         Assert.False(Active("Target2") || Active("Target3"));
         Assert.True(Active("NormalCabel"));
         Assert.Equal("40", Label("LblScore"));
-        Assert.Equal("150", Label("LblTimer"));
+        Assert.Equal("300", Label("LblTimer"));
     }
 
     [Theory]
@@ -332,6 +354,26 @@ public class GameplayTests : GameTest
         Assert.True(Missions.TimeMission < time);
         Assert.True(ambient.isPlaying);
         Assert.Equal(plays + 1, Output.Split("(Ambient)").Length);
+        // A pause between two loop clips resumes the loop
+        Wait(6);
+        Assert.False(ambient.isPlaying);
+        NGameMenu.Instance.OnPauseButton_Click();
+        Engine.Frame();
+        NGameMenu.Instance.OnPlayBackButton_Click();
+        Wait(0.5f);
+        Assert.True(ambient.isPlaying);
+    }
+
+    [Fact]
+    public void OutdoorBreathStopsWhenSoundIsTurnedOff()
+    {
+        Save(8);
+        StartGame();
+        AudioSource breath = Get<AudioSource>("PlayerSound");
+        Assert.True(breath.enabled);
+        UserSettings.SoundEnabled = false;
+        Engine.Frame();
+        Assert.False(breath.enabled);
     }
 
     [Theory]
@@ -349,6 +391,7 @@ public class GameplayTests : GameTest
     [Fact]
     public void CustomSourceStartsAfterDelayAndFollowsVolume()
     {
+        UserSettings.SoundVolume = 0.5f;
         AudioSource source = new GameObject("Beacon").AddComponent<AudioSource>();
         source.clip = new AudioClip("Ping", 1);
         source.volume = 0.8f;
@@ -359,9 +402,15 @@ public class GameplayTests : GameTest
         Assert.False(source.enabled);
         Assert.DoesNotContain("[audio] Ping", Output);
         Wait(0.2f);
-        Assert.Contains("[audio] Ping (Beacon) volume 0.8", Output);
-        UserSettings.SoundVolume = 0.5f;
-        Assert.Equal(0.4f, source.volume, 0.0001f);
+        Assert.Contains("[audio] Ping (Beacon) volume 0.4", Output);
+        UserSettings.SoundVolume = 0.25f;
+        Assert.Equal(0.2f, source.volume, 0.0001f);
+        // Stopped before its delay ends, a Play stays silent
+        string played = Output;
+        custom.Play();
+        custom.Stop();
+        Wait(1.1f);
+        Assert.Equal(played, Output);
     }
 
     [Fact]

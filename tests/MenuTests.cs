@@ -152,10 +152,13 @@ public class MenuTests : GameTest
         Click(Menu, click);
         Play();
         Assert.Equal(time, Label("LblTimer"));
+        Missions.SetBeginingTime();
+        Engine.Frame();
+        Assert.Equal(time, Label("LblTimer"));
     }
 
     [Theory]
-    [InlineData(false, "200")]
+    [InlineData(false, "400")]
     [InlineData(true, "555")]
     public void DifficultyClickWipesProgressOnlyInNewGame(bool newGame, string time)
     {

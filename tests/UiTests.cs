@@ -128,6 +128,14 @@ public class UiTests : GameTest
         Assert.Equal(0.667f, joy.ValueHorizontal, 3);
         Release();
         Assert.Equal(0, joy.ValueHorizontal);
+        // Hidden on release, it ignores a later press outside its zone
+        joy.HideOnRelease = true;
+        Press(540, 960);
+        Release();
+        Press(40, 960);
+        Drag(100, 960);
+        Wait(0.5f);
+        Assert.Equal(0, joy.ValueHorizontal);
     }
 
     [Fact]

@@ -246,6 +246,11 @@ public class MonoBehaviour : Behaviour
         Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method.Name == methodName);
     }
 
+    public bool IsInvoking(string methodName)
+    {
+        return Engine.invokes.Exists(i => i.owner == (object)this && i.method.Name == methodName);
+    }
+
     public Coroutine StartCoroutine(IEnumerator routine)
     {
         if (!gameObject.activeInHierarchy)
