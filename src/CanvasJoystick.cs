@@ -56,10 +56,6 @@ public class CanvasJoystick : MonoBehaviour
             // is overwritten.
             TochZoneRadius = Joystick.rectTransform.rect.width / 2;
         }
-        else
-        {
-            TochZoneRadius = TochZoneRadius;
-        }
         staticPosition = Joystick.rectTransform.position;
         // A zero divisor would make the easing step infinite, so non-positive values fall back to
         // 0.1.

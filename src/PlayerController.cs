@@ -683,12 +683,8 @@ public class PlayerController : MonoBehaviour
 
     private RaycastHit GetRaycastFromTargetGUI(RaycastHit hit_, Transform obj)
     {
-        // Casts along the player's forward axis; on a miss the previous frame's hit is returned
-        // unchanged.
-        if (Physics.Raycast(obj.position, obj.forward, out hit_))
-        {
-            hit_ = hit_;
-        }
+        // Casts along the player's forward axis; on a miss the hit is empty.
+        Physics.Raycast(obj.position, obj.forward, out hit_);
         return hit_;
     }
 }
