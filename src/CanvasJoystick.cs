@@ -19,7 +19,7 @@ public class CanvasJoystick : MonoBehaviour
     /// Multiplier that flips the sign of the base-minus-stick offset so the target points toward
     /// the stick.
     /// </summary>
-    int round = -1;
+    int valueChangeCoef = -1;
 
     [Header("Settings")]
     public bool Hide;
@@ -106,7 +106,7 @@ public class CanvasJoystick : MonoBehaviour
                     Vector3 positionVector = firstTapPosition - Input.mousePosition;
                     // Target in base-radius units: a stick 50 px right of centre on a 200 px base
                     // gives x = 0.5.
-                    Vector3 fakeStick = (firstTapPosition - stick.rectTransform.position) / (Joystick.rectTransform.rect.width / 2) * round;
+                    Vector3 fakeStick = (firstTapPosition - stick.rectTransform.position) / (Joystick.rectTransform.rect.width / 2) * valueChangeCoef;
                     if (HideOnRelease && !Hide)
                     {
                         Joystick.enabled = true;

@@ -68,16 +68,16 @@ public class LookOnTarget : MonoBehaviour
 		Delta = Vector2.ClampMagnitude(Delta, 10);
 		CameraTform.Rotate(Delta.y, 0, 0, Space.Self);
 		
-		float eulY = CameraTform.localEulerAngles.x;
+		float eulX = CameraTform.localEulerAngles.x;
 		// localEulerAngles returns 0–360; this maps it into ±180 so 350 reads as -10 before the
 		// 85° clamp.
-		if(Mathf.Abs(eulY) > 180f )
+		if(Mathf.Abs(eulX) > 180f )
 		{
-			eulY -= 360 * Mathf.Sign(eulY);
+			eulX -= 360 * Mathf.Sign(eulX);
 		}
-		if(Mathf.Abs(eulY) > 85f)
+		if(Mathf.Abs(eulX) > 85f)
 		{
-			Quaternion rot = Quaternion.Euler(85f * Mathf.Sign (eulY), CameraTform.localEulerAngles.y, CameraTform.localEulerAngles.z);
+			Quaternion rot = Quaternion.Euler(85f * Mathf.Sign (eulX), CameraTform.localEulerAngles.y, CameraTform.localEulerAngles.z);
 			CameraTform.localRotation = rot;
 		}	
 	}

@@ -14,7 +14,7 @@ public class NJoystick : MonoBehaviour
     /// </summary>
     float DragRadius = 0.2f;// looks like perfect for all mobile devices
     // valueChangeCoef !!! NEVER EVER CHANGE IT !!!
-    float round = 2.0f;
+    float valueChangeCoef = 2.0f;
 
     float fakeHorizontal;
     float fakeVertical;
@@ -129,8 +129,8 @@ public class NJoystick : MonoBehaviour
 
                 // Factor 2 with the sign flip: a stick 0.3 units right of the base gives a target
                 // of 0.6.
-                fakeHorizontal = fakeStick.x * -round;
-                fakeVertical = fakeStick.y * -round;
+                fakeHorizontal = fakeStick.x * -valueChangeCoef;
+                fakeVertical = fakeStick.y * -valueChangeCoef;
 
                 if (positionVector.magnitude > DragRadius / 0.4f)
                 {

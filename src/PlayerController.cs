@@ -100,9 +100,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Dictionary<string, string> dict_1 = new Dictionary<string, string>();
-        dict_1.Add("data", "some_data");
-        AnalytiAll.EventManager.LogEvent("Level_start", dict_1);
+        Dictionary<string, string> dictStart = new Dictionary<string, string>();
+        dictStart.Add("data", "some_data");
+        AnalytiAll.EventManager.LogEvent("Level_start", dictStart);
         PlayerPrefsController.SaveFirstLaunch(PlayerPrefsController.KeyPrefsFirstLaunch, 1);
 
 
