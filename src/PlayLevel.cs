@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class PlayLevel : MonoBehaviour {
-    public PlayLevel()
-    {
-    }
-
     /// <summary>
     /// With no missions key, the first click only saves mission 1; the level loads on a later click
     /// once the key exists.

@@ -323,7 +323,7 @@ public class PlayerController : MonoBehaviour
         {
             // Latches true on the first non-zero stick input; only F, a mission finish or the help
             // toggle reset it.
-            _AnyKeyDown = _HorAxis == 0.0f ? (_VertAxis == 0.0f ? false : true) : true;
+            _AnyKeyDown = _HorAxis != 0.0f || _VertAxis != 0.0f;
         }
 
         Vector3 direction = new Vector3(_HorAxis, _CountVerAxis, _VertAxis);
@@ -348,13 +348,13 @@ public class PlayerController : MonoBehaviour
             FuellPlayer -= CountMinusFuell;
         }
 
-        Vector3 _UpdateSpeedVector = new Vector3(GetComponent<Rigidbody>().velocity.x, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
+        Vector3 _UpdateSpeedVector = GetComponent<Rigidbody>().velocity;
         // Velocity is clamped after the force, so speed never stays above MaxSpeed for more than
         // one physics step.
         if (_UpdateSpeedVector.magnitude > MaxSpeed)
         {
             _UpdateSpeedVector = _UpdateSpeedVector.normalized * MaxSpeed;
-            GetComponent<Rigidbody>().velocity = new Vector3(_UpdateSpeedVector.x, _UpdateSpeedVector.y, _UpdateSpeedVector.z);
+            GetComponent<Rigidbody>().velocity = _UpdateSpeedVector;
         }
     }
 
@@ -379,9 +379,7 @@ public class PlayerController : MonoBehaviour
         if (OnTargetObjectMission == true)
         {
             //телефон
-            bool isClickDownKeyP = PressClickiOS;
-            bool isClickUpKeyP = RealeseClickiOS;
-            if (isClickDownKeyP == true)
+            if (PressClickiOS)
             {
                 AmountRepair += Time.deltaTime * COEF_AMOUNT;
                 ClickUse = true;
@@ -389,7 +387,6 @@ public class PlayerController : MonoBehaviour
                 if (AmountRepair >= 1)
                 {
 
-                    isClickDownKeyP = false;
                     ClickUse = false;
                     //телефон
                     ClickMobileRelease();
@@ -522,7 +519,7 @@ public class PlayerController : MonoBehaviour
                     }
                 }
             }
-            else if (isClickUpKeyP)
+            else if (RealeseClickiOS)
             {
                 AmountRepair = 0;
                 ClickUse = false;
