@@ -29,7 +29,7 @@ public class DDDStoreUIAP : DDDStoreBase, IStoreListener
         UnityPurchasing.Initialize(this, builder);
     }
 
-    public override void Buy(DDDItemBase i, Action<DDDItemBase> c, Action<DDDItemBase> f)
+    public override void Buy(DDDItemBase item, Action<DDDItemBase> onDone, Action<DDDItemBase> onFail)
     {
         if (isPurchasing)
         {
@@ -38,10 +38,10 @@ public class DDDStoreUIAP : DDDStoreBase, IStoreListener
 
         isPurchasing = true;
 
-        base.Buy(i, c, f);
+        base.Buy(item, onDone, onFail);
 
         // Fetch the currency Product reference from Unity Purchasing
-        Product product = m_StoreController.products.WithID(i.id);
+        Product product = m_StoreController.products.WithID(item.id);
 
         // If the look up found a product for this device's
         // store and that product is ready to be sold ...
